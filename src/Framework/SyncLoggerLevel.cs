@@ -1,0 +1,9 @@
+namespace SyncLibrary.Framework
+{
+    public enum SyncLoggerLevel
+    {
+        Info,
+        Warning,
+        Error
+    }
+}

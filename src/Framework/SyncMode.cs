@@ -1,0 +1,12 @@
+namespace SyncLibrary.Framework
+{
+    public enum SyncMode
+    {
+        None,
+        Refresh,
+        OneWayFast,
+        OneWaySlow,
+        TowWayFast,
+        TwoWaySlow
+    }
+}

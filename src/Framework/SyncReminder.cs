@@ -1,0 +1,11 @@
+namespace SyncLibrary.Framework
+{
+    public enum SyncReminder
+    {
+        None,
+        KeepTheNewerOne,
+        OverwriteSource,
+        OverwriteTarget,
+        AskForMe
+    }
+}

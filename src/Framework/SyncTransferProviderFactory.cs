@@ -1,0 +1,10 @@
+namespace SyncLibrary.Framework
+{
+    public class SyncTransferProviderFactory
+    {
+        public virtual SyncTransferProviderAbstractFactory CreateProvider(SyncDataType type, SyncDirection direction)
+        {
+            return new NullSyncTransferProviderFactory();
+        }
+    }
+}
