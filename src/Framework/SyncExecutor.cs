@@ -6,6 +6,34 @@ using System.Threading;
 
 namespace SyncLibrary.Framework
 {
+    public abstract class SyncExecutor
+    {
+        public SyncEngineData EngineData { get; set; }
+
+        public ISyncCompareStrategy CompareStrategy
+        {
+            get
+            {
+                return SyncEngineHelper.Instance.GetService<SyncCompareStrategyFactory>().CreateInstance(this.EngineData.SyncDataType, this.EngineData.SyncMode);
+            }
+        }
+
+        protected SyncExecutor() { }
+
+        protected SyncExecutor(SyncEngineData engineData)
+        {
+            this.EngineData = engineData;
+        }
+
+        public abstract void CreateOrAttachProviders();
+
+        public abstract void PerformCompare();
+
+        public abstract void ReportCompareResult();
+
+        public abstract void Transfer();
+    }
+
     public abstract class SyncExecutor<T> : SyncExecutor where T : class
     {
         public IEnumerable<SyncCompareResultData<T>> CompareResultData { get; set; }

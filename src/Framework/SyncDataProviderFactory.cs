@@ -1,0 +1,6 @@
+namespace SyncLibrary.Framework
+{
+    public class SyncDataProviderFactory
+    {
+    }
+}
