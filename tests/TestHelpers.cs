@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SyncLibrary.Framework;
 
 namespace SyncLibrary.Tests
@@ -78,6 +79,76 @@ namespace SyncLibrary.Tests
         public override void PerformCleanup()
         {
             this.log.Add(this.name + " cleanup");
+        }
+    }
+
+    public class MemoryDataProvider : ISyncDataProvider
+    {
+        private readonly string name;
+        private readonly IList<TestItem> items;
+        private readonly IList<string> log;
+
+        public MemoryDataProvider(string name, IList<TestItem> items, IList<string> log)
+        {
+            this.name = name;
+            this.items = items;
+            this.log = log;
+        }
+
+        public void PerformInit(SyncEngineData engineData)
+        {
+            this.log.Add(this.name + " init");
+        }
+
+        public IEnumerable<T> GetData<T>()
+        {
+            return this.items.Cast<T>();
+        }
+
+        public void PerformCleanup()
+        {
+            this.log.Add(this.name + " cleanup");
+        }
+    }
+
+    public class TestExecutorFactory : SyncExecutorFactory
+    {
+        public TestExecutorFactory()
+        {
+            this.Source = new List<TestItem>();
+            this.Target = new List<TestItem>();
+            this.Log = new List<string>();
+            this.Comparer = new PropertyComparer<TestItem>("Id");
+        }
+
+        public IList<TestItem> Source { get; private set; }
+        public IList<TestItem> Target { get; private set; }
+        public IList<string> Log { get; private set; }
+        public IEqualityComparer<TestItem> Comparer { get; set; }
+
+        public override SyncExecutor CreateInstance(SyncEngineData engineData)
+        {
+            return new TestExecutor(engineData, this);
+        }
+    }
+
+    public class TestExecutor : SyncExecutor<TestItem>
+    {
+        private readonly TestExecutorFactory factory;
+
+        public TestExecutor(SyncEngineData engineData, TestExecutorFactory factory)
+            : base(engineData)
+        {
+            this.factory = factory;
+            this.Comparer = factory.Comparer;
+        }
+
+        public override void CreateOrAttachProviders()
+        {
+            this.EngineData.SourceDataProvider = new MemoryDataProvider("source data", this.factory.Source, this.factory.Log);
+            this.EngineData.TargetDataProvider = new MemoryDataProvider("target data", this.factory.Target, this.factory.Log);
+            this.EngineData.SourceTransferProvider = new RecordingTransferProvider("source", this.factory.Log);
+            this.EngineData.TargetTransferProvider = new RecordingTransferProvider("target", this.factory.Log);
         }
     }
 }
