@@ -68,5 +68,17 @@ namespace SyncLibrary.Tests
             Assert.Equal(new[] { "source new 1v1", "target delete 2v1", "source new 2v1", "target new 3v1" }, log);
             Assert.Throws<NotImplementedException>(() => strategy.TransferUpdateItemOnSource(new TestItem(4, 1)));
         }
+
+        [Fact]
+        public void TwoWayStrategiesKeepAnItemNewOnTarget()
+        {
+            foreach (SyncMode mode in new[] { SyncMode.TowWayFast, SyncMode.TwoWaySlow })
+            {
+                var log = new List<string>();
+                SyncTransferStrategy strategy = new SyncTransferStrategyFactory().CreateInstance(SyncDataType.Generic, mode, new RecordingTransferProvider("source", log), new RecordingTransferProvider("target", log));
+                strategy.TransferNewItemOnTarget(new TestItem(2, 1));
+                Assert.Equal(new[] { "source new 2v1" }, log);
+            }
+        }
     }
 }

@@ -175,7 +175,6 @@ namespace SyncLibrary.Framework
 
         public override void TransferNewItemOnTarget<T>(T data) 
         {
-            this.TargetTransferProvider.TransferDelete(data);
             this.SourceTransferProvider.TransferNew(data);
         }
 
@@ -197,7 +196,6 @@ namespace SyncLibrary.Framework
 
         public override void TransferNewItemOnTarget<T>(T data) 
         {
-            this.TargetTransferProvider.TransferDelete(data);
             this.SourceTransferProvider.TransferNew(data);
         }
 
