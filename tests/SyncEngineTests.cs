@@ -165,7 +165,7 @@ namespace SyncLibrary.Tests
                 this.strategy = strategy;
             }
 
-            public override SyncTransferStrategy CreateInstance(SyncDataType dateType, SyncMode syncMode, ISyncTransferProvider sourceProvider, ISyncTransferProvider targetProvider)
+            public override SyncTransferStrategy CreateInstance(SyncDataType dataType, SyncMode syncMode, ISyncTransferProvider sourceProvider, ISyncTransferProvider targetProvider)
             {
                 return this.strategy;
             }

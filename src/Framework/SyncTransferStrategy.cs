@@ -207,7 +207,7 @@ namespace SyncLibrary.Framework
 
     public class SyncTransferStrategyFactory
     {
-        public virtual SyncTransferStrategy CreateInstance(SyncDataType dateType, SyncMode syncMode, ISyncTransferProvider sourceProvider, ISyncTransferProvider targetProvider)
+        public virtual SyncTransferStrategy CreateInstance(SyncDataType dataType, SyncMode syncMode, ISyncTransferProvider sourceProvider, ISyncTransferProvider targetProvider)
         {
             switch (syncMode)
             {
