@@ -25,7 +25,7 @@ namespace SyncLibrary.Framework
 
         public override ISyncTransferProvider CreateTargetProvider()
         {
-            return new NullSyncTransferProvider(); ;
+            return new NullSyncTransferProvider();
         }
     }
 }
