@@ -62,8 +62,8 @@ namespace SyncLibrary.Framework
         {
             if (this.EngineData.SyncReminder == SyncReminder.AskForMe && this.CompareResultData != null)
             {
-                var updatedOnSourceItems = this.CompareResultData.FirstOrDefault<SyncCompareResultData<T>>(item => item.ItemStatus == SyncItemStatus.UpdatedOnSource);
-                if (updatedOnSourceItems != null)
+                var updatedOnSourceItem = this.CompareResultData.FirstOrDefault(item => item.ItemStatus == SyncItemStatus.UpdatedOnSource);
+                if (updatedOnSourceItem != null)
                 {
                     var reminder = this.EngineData.ReminderCallback();
                     if (reminder == SyncReminder.OverwriteSource || reminder == SyncReminder.OverwriteTarget)
