@@ -39,7 +39,7 @@ namespace SyncLibrary.Framework
                 return new SyncTransferStrategyFactory();
             }
 
-            throw new NotImplementedException(string.Format(CultureInfo.CurrentCulture, "Cannot create instance of {0}", new object[] { serviceType }));
+            throw new NotImplementedException(string.Format(CultureInfo.CurrentCulture, "Cannot create instance of {0}", serviceType));
         }
 
         public virtual object GetClientService(Type serviceType)
